@@ -89,7 +89,12 @@ public class CloudsManager : MonoBehaviour {
 
 	public void RemoveClouds()
 	{
+		StopCoroutine ("UpdateClouds");
 
+		foreach(Quadrant quadrant in quadrants)
+		{
+			ClearQuadrant(quadrant);
+		}
 	}
 
 	IEnumerator UpdateClouds()

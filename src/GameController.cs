@@ -92,6 +92,7 @@ public class GameController : MonoBehaviour {
 		}		
 
 		cameraController.speed = player.speed;
+		player.SetMenuSpeed (false);
 		
 		// On the tutorial path, GameState.Restart and spawning wait until EndTutorial.
 		if (Settings.instance.ShowTutorial) {

@@ -150,7 +150,7 @@ public class MissilesManager : MonoBehaviour
     {
         SpawnUtils.RandomizePosition(randomTarget.transform, gameController.player.transform.position,
             spawnDistance * paramsProvider.Params.missilesDistanceMultiplier,
-            new FloatRange(spawnAngle.min * Mathf.Deg2Rad, spawnAngle.max * Mathf.Deg2Rad));
+            spawnAngle);
         foreach (Missile m in missiles)
         {
             m.target = randomTarget.transform;

@@ -246,6 +246,14 @@ public class Player : MonoBehaviour
 										explotionAudio.Play();
 						}
 				}
+				else if (active && other.CompareTag("Star"))
+				{
+						GameController.instance.StarCollected(other.gameObject);
+				}
+				else if (active && (other.CompareTag("Shield") || other.CompareTag("Boost")))
+				{
+						GameController.instance.PowerUpCollected(other.gameObject);
+				}
 		}
 	
 		/// <summary>
