@@ -154,7 +154,7 @@ public class GameScene
 		playerBoost = playerObject.AddComponent<PlayerBoost>();
 
 		player = playerObject.AddComponent<Player>();
-		player.angularSpeed = 2.5f;
+		player.angularSpeed = 3f;
 		player.menuSpeed = 8f;
 		player.speed = 15f;
 		player.render = Make("Render", playerObject.transform);
@@ -175,8 +175,8 @@ public class GameScene
 
 	private void BuildMissiles()
 	{
-		missilePool = MakePool("Missiles", MakeMissile("Missile", 20f, 2f));
-		fastMissilePool = MakePool("Fast Missiles", MakeMissile("Fast Missile", 26f, 1.2f));
+		missilePool = MakePool("Missiles", MakeMissile("Missile", 18f, 0.9f));
+		fastMissilePool = MakePool("Fast Missiles", MakeMissile("Fast Missile", 24f, 0.6f));
 
 		GameObject managerObject = Make("Missiles Manager", true);
 		missilesManager = managerObject.AddComponent<MissilesManager>();

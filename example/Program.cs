@@ -95,22 +95,24 @@ public static class Program
 	}
 
 	/// <summary>
-	/// What the player's finger does: a touch circling the screen, a joystick drag turning round,
-	/// or the turn buttons held left and right in turn.
+	/// What the player's finger does, weaving on down the screen away from the missiles: a touch
+	/// below the plane swinging left and right, a joystick drag the same way, or the turn buttons
+	/// tapped left and right in turn.
 	/// </summary>
 	private static void Steer(Settings.InputTypes inputType, float roundTime)
 	{
-		Vector3 circle = new Vector3(Mathf.Cos(roundTime * 0.8f), Mathf.Sin(roundTime * 0.8f), 0f);
+		float angle = -Mathf.PI * 0.5f + Mathf.Sin(roundTime * 0.8f);
+		Vector3 direction = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0f);
 		switch (inputType) {
 		case Settings.InputTypes.Touch:
-			Input.SetMouse(true, screenCentre + circle * (Screen.width * 0.4f));
+			Input.SetMouse(true, screenCentre + direction * (Screen.width * 0.4f));
 			break;
 		case Settings.InputTypes.Joystick:
-			Input.SetMouse(true, screenCentre + circle * 100f);
+			Input.SetMouse(true, screenCentre + direction * 100f);
 			break;
 		case Settings.InputTypes.Buttons:
-			float phase = roundTime % 4f;
-			Input.SetMouse(phase < 3f, screenCentre + new Vector3(phase < 1.5f ? -200f : 200f, 0f, 0f));
+			float phase = roundTime % 3f;
+			Input.SetMouse(phase < 0.4f || (phase >= 1.5f && phase < 1.9f), screenCentre + new Vector3(phase < 1.5f ? -200f : 200f, 0f, 0f));
 			break;
 		}
 	}

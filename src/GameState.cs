@@ -13,7 +13,7 @@ public class GameState : MonoBehaviour {
 
 	public enum States
 	{
-		Ready, Running, Paused, Ended, Tutorial
+		Ready, Running, Paused, Ended, Tutorial, PreStart
 	}
 
 	public static GameState instance;
