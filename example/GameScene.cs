@@ -275,7 +275,7 @@ public class GameScene
 		playHardButton = MakeButton("Play Hard", screenManager.mainMenu.transform);
 		removeAdsButton = MakeButton("Remove Ads", screenManager.mainMenu.transform);
 
-		guiManager = screenManager.gameHUD.AddComponent<GUIManager>();
+		guiManager = Make("GUI", true).AddComponent<GUIManager>();
 		guiManager.timeText = MakeText("Time", screenManager.gameHUD.transform);
 		guiManager.starsText = MakeText("Stars", screenManager.gameHUD.transform);
 		guiManager.pauseButton = pauseButton = MakeButton("Pause", screenManager.gameHUD.transform);
