@@ -50,6 +50,9 @@ public class MissileTests
 		scene.singleSpawner.probability = 1f;
 		scene.missileRoundSpawner.probability = 1000f;
 		Assert.Single(NextVolley(scene));
+
+		scene.missilesManager.startAtMissiles = 20;
+		Assert.Single(NextVolley(scene));
 	}
 
 	[Fact]
@@ -138,6 +141,9 @@ public class MissileTests
 		scene.player.GetComponent<Collider2D>().enabled = true;
 		Play.Hit(volley[2], scene.player.gameObject);
 		Assert.Equal(GameState.States.Ended, scene.gameState.State);
+		Vector3 away = volley[3].target.position - scene.player.transform.position;
+		Assert.InRange(away.magnitude, 80f, 90f);
+		Assert.InRange(Mathf.Atan2(away.y, away.x) * Mathf.Rad2Deg, 30f, 150f);
 		Play.Hit(volley[3], volley[4].gameObject);
 		Assert.False(volley[4].gameObject.activeSelf);
 		Assert.Equal(20, scene.gameState.AdditionalMissilesScore);

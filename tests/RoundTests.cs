@@ -97,7 +97,9 @@ public class RoundTests
 	public void TheScoreFloorsEachPartWithTheModesMultiplier()
 	{
 		GameScene scene = Play.Round(GameMode.Hard);
-		Play.Hit(scene.starsManager.Stars[0], scene.player.gameObject);
+		GameObject star = scene.starsManager.Stars[0];
+		Play.Hit(star, scene.player.gameObject);
+		Assert.False(star.activeSelf);
 		scene.gameController.AdditionalPowerUpCollected();
 		scene.gameController.AdditionalMissilesDestroyed(2);
 		Engine.Run(3.2f);
