@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads SDK: a plain, offline stand-in; shows are counted and answered at once.
+// Stand-in for the Unity Ads SDK: a plain, offline stand-in; a show plays nothing and answers at once.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -25,18 +25,12 @@ namespace UnityEngine.Advertisements
 		/// </summary>
 		public static ShowResult StandInResult = ShowResult.Finished;
 
-		/// <summary>
-		/// Test hook: how many ads were shown.
-		/// </summary>
-		public static int StandInShowCount;
-
 		private static bool initialized;
 
 		static Advertisement()
 		{
 			Engine.Unloaded += () => {
 				StandInResult = ShowResult.Finished;
-				StandInShowCount = 0;
 				initialized = false;
 			};
 		}
@@ -58,12 +52,10 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId)
 		{
-			StandInShowCount++;
 		}
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			StandInShowCount++;
 			if (options != null && options.resultCallback != null) {
 				options.resultCallback(StandInResult);
 			}

@@ -32,15 +32,4 @@ namespace UnityEngine
 	public class SerializeField : Attribute
 	{
 	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute
-	{
-		public readonly Type m_Type0;
-
-		public RequireComponent(Type requiredComponent)
-		{
-			m_Type0 = requiredComponent;
-		}
-	}
 }

@@ -32,10 +32,6 @@ namespace UnityEngine
 			return go.GetComponents<T>();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return go.GetComponentInChildren<T>();
-		}
 
 		public void SendMessage(string methodName)
 		{
@@ -135,11 +131,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
 	}
 }

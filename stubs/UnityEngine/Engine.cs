@@ -68,7 +68,6 @@ namespace UnityEngine
 				}
 				CallAll("LateUpdate");
 				ResumeCoroutines(true);
-				Input.EndFrame();
 			}
 		}
 

@@ -141,20 +141,6 @@ namespace UnityEngine
 		/// <summary>
 		/// Depth first over this object and its children, active objects only, as Unity does.
 		/// </summary>
-		public T GetComponentInChildren<T>()
-		{
-			if (!activeInHierarchy)
-				return default(T);
-			T found = GetComponent<T>();
-			if (found != null)
-				return found;
-			foreach (Transform child in tr.children) {
-				found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null)
-					return found;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName)
 		{

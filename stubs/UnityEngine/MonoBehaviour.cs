@@ -122,13 +122,6 @@ namespace UnityEngine
 					inv.Cancel();
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			foreach (Invocation inv in Engine.invokes)
-				if (inv.owner == this && inv.methodName == methodName && !inv.cancelled)
-					return true;
-			return false;
-		}
 	}
 
 	class Invocation

@@ -26,10 +26,6 @@ namespace UnityEngine
 				c.DestroyComponent();
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			Destroy(obj);
-		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{

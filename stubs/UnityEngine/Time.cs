@@ -43,7 +43,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static bool held;
-		static bool heldLastFrame;
 		static Vector3 position;
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 
@@ -52,11 +51,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button)
 		{
 			return button == 0 && held;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button == 0 && held && !heldLastFrame;
 		}
 
 		public static float GetAxis(string axisName)
@@ -82,15 +76,9 @@ namespace UnityEngine
 			axes[axis] = value;
 		}
 
-		internal static void EndFrame()
-		{
-			heldLastFrame = held;
-		}
-
 		internal static void Reset()
 		{
 			held = false;
-			heldLastFrame = false;
 			position = Vector3.zero;
 			axes.Clear();
 		}
@@ -131,10 +119,6 @@ namespace UnityEngine
 			Console.WriteLine("Warning: " + message);
 		}
 
-		public static void LogError(object message)
-		{
-			Console.WriteLine("Error: " + message);
-		}
 	}
 
 	public static class PlayerPrefs
@@ -145,16 +129,11 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value; }
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
 
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
 	}
