@@ -32,17 +32,6 @@ namespace UnityEngine
 			return go.GetComponents<T>();
 		}
 
-
-		public void SendMessage(string methodName)
-		{
-			go.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			go.SendMessage(methodName, value);
-		}
-
 		internal void DestroyComponent()
 		{
 			if (destroyed)
@@ -130,7 +119,5 @@ namespace UnityEngine
 					go.ActiveChanged();
 			}
 		}
-
-
 	}
 }

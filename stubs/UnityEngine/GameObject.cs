@@ -138,17 +138,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		/// <summary>
-		/// Depth first over this object and its children, active objects only, as Unity does.
-		/// </summary>
-
-		public void SendMessage(string methodName)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour mb)
-					Engine.Call(mb, methodName);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())

@@ -26,7 +26,6 @@ namespace UnityEngine
 				c.DestroyComponent();
 		}
 
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 		}
