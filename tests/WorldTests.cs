@@ -84,4 +84,19 @@ public class WorldTests
 		Assert.Equal(1f, scene.pauseButton.image.color.a);
 		Assert.Equal(1f, scene.pauseButton.transform.localScale.x, 3);
 	}
+
+	[Fact]
+	public void PickupsSpinByTheirSpeedEachSecondAndNotWhilePaused()
+	{
+		GameScene scene = Play.Round();
+		Transform star = scene.starsManager.Stars[0].transform;
+		float angle = star.eulerAngles.z;
+		Engine.Run(1f);
+		Assert.Equal(angle + star.GetComponent<Rotate>().rotationSpeed, star.eulerAngles.z, 1);
+
+		scene.pauseButton.onClick.Invoke();
+		angle = star.eulerAngles.z;
+		Engine.Run(1f);
+		Assert.Equal(angle, star.eulerAngles.z);
+	}
 }
