@@ -283,9 +283,9 @@ public class Player : MonoBehaviour
 	
 		public void SetDirection(Vector2 direction)
 		{
-				// Atan of y/x only returns angles in (-90, 90) degrees; for straight down x is 0,
-				// and y/x gives -infinity, so the result is -90 degrees.
-				targetAngle = Mathf.Atan(direction.y / direction.x);
+				// Atan2 keeps the quadrant, so a direction with negative x points left; straight
+				// down gives -90 degrees.
+				targetAngle = Mathf.Atan2(direction.y, direction.x);
 				tilt = 0;
 				flip = false;
 		

@@ -34,6 +34,15 @@ public class PlayerInput : MonoBehaviour
 				GameState.StateChangedListeners += OnStateChanged;
 		}
 
+		/// <summary>
+		/// The events are static, so the handlers are removed with the component.
+		/// </summary>
+		private void OnDestroy()
+		{
+				Settings.InputChangedListeners -= OnInputChanged;
+				GameState.StateChangedListeners -= OnStateChanged;
+		}
+
 		private void OnStateChanged(GameState.States state)
 		{
 				this.state = state;

@@ -96,7 +96,7 @@ public class PlayerTrail : MonoBehaviour
 				if (tilt > 0.7f)
 						return GetPositionAdjustment(tilt, 0.6f, 0.9f, adjustment4, adjustment5); 
 				if (tilt > 0.5f)
-						return GetPositionAdjustment(tilt, 0.4f, 0.5f, adjustment3, adjustment4);
+						return GetPositionAdjustment(tilt, 0.4f, 0.6f, adjustment3, adjustment4);
 				if (tilt > 0.3f)
 						return GetPositionAdjustment(tilt, 0.2f, 0.4f, adjustment2, adjustment3);
 				if (tilt > 0.1f)

@@ -22,6 +22,12 @@ public class ControlTests
 		Input.SetMouse(true, right);
 		Engine.Run(0.5f);
 		Assert.True(Play.Heading(scene.player) > -45f);
+
+		Input.SetMouse(false, right);
+		scene.player.SetDirection(new Vector2(-1f, 0f));
+		Engine.Run(0.5f);
+		Assert.Equal(180f, Mathf.Abs(Play.Heading(scene.player)), 1);
+		Assert.Equal(0f, Mathf.DeltaAngle(180f, scene.player.GetComponent<Rigidbody2D>().rotation), 1);
 	}
 
 	[Fact]
@@ -44,11 +50,17 @@ public class ControlTests
 		Assert.InRange(Mathf.DeltaAngle(heading, Play.Heading(scene.player)), 30f, 70f);
 		PlayerTrail trail = scene.player.GetComponent<PlayerTrail>();
 		Assert.True(trail.trailLeft.emissionRate < trail.trailRight.emissionRate);
+		trail.UpdateTrail(0f, 0.6f, false);
+		Assert.Equal(trail.adjustment3Down, trail.trailLeft.transform.localPosition.y, 3);
 
 		Input.SetMouse(true, new Vector3(620f, 640f, 0f));
 		heading = Play.Heading(scene.player);
 		Engine.Run(0.3f);
 		Assert.InRange(Mathf.DeltaAngle(heading, Play.Heading(scene.player)), -70f, -30f);
+
+		Object.Destroy(scene.player.gameObject);
+		scene.settings.InputType = Settings.InputTypes.Joystick;
+		Assert.False(scene.joystick.enabled);
 	}
 
 	[Fact]
