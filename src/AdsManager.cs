@@ -110,6 +110,7 @@ public class AdsManager : MonoBehaviour
 				{
 						interstitial.OnAdFailedToLoad -= OnAdmobAdFailedToLoad;
 						interstitial.OnAdClosed -= OnAdmobAdClosed;
+						interstitial.Destroy();
 				}
 				
 				var request = new AdRequest.Builder().Build();

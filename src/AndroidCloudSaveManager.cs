@@ -55,8 +55,18 @@ public class AndroidCloudSaveManager : PlatformCloudSaveManager
 
 	private void OpenSaveGame()
 	{
+		// Each open keeps the flags and data of its own call, so a later call made before the
+		// callback does not change what this one does.
+		bool saving = this.saving, deleting = this.deleting;
+		byte[] data = dataToSave;
 		// Conflicts between versions are resolved by keeping the one with the longest playtime.
-		Platform.SavedGame.OpenWithAutomaticConflictResolution(FILE_NAME, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SaveGameOpened);
+		Platform.SavedGame.OpenWithAutomaticConflictResolution(FILE_NAME, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, metadata) =>
+		{
+			this.saving = saving;
+			this.deleting = deleting;
+			dataToSave = data;
+			SaveGameOpened(status, metadata);
+		});
 	}
 
 	private void SaveGameOpened(SavedGameRequestStatus status, ISavedGameMetadata metadata)

@@ -157,7 +157,7 @@ public class GameState : MonoBehaviour {
 	{		
 		additionalMissiles.Value = (int)additionalMissiles + numMissiles;
 		// Example: 3 missiles * 10 * scoreMultiplier 1.5 gives 45, floored.
-		RecentBonusScore += Mathf.FloorToInt (numMissiles * (int)additionalPowerUpsScoreMultiplier * GameParamsProvider.instance.Params.scoreMultiplier);
+		RecentBonusScore += Mathf.FloorToInt (numMissiles * (int)additionalMissilesScoreMultiplier * GameParamsProvider.instance.Params.scoreMultiplier);
 		
 		DispatchBonusChangeEnvet ();
 		DispatchChangeEnvet ();

@@ -56,7 +56,7 @@ public class MissileRoundSpawner : MissileSpawner
             spawnAngle = spawnAngleRange.min + (spawnAngleRange.max - spawnAngleRange.min) * spawnedMissiles / (numMissiles - 1);
             if (direction)
             {
-                spawnAngle = spawnAngleRange.max - spawnAngle;
+                spawnAngle = spawnAngleRange.max + spawnAngleRange.min - spawnAngle;
             }
         }
         else

@@ -93,6 +93,7 @@ public class MissilesManager : MonoBehaviour
         }
         float rand = UnityEngine.Random.Range(0, probabilitySum);
         float probabilityCounter = 0;
+        bool spawned = false;
 
         for (int counter = 0; counter < spawners.Length; counter++)
         {
@@ -106,11 +107,15 @@ public class MissilesManager : MonoBehaviour
                     currentSpawner = spawner;
                     previousSpawnerRepeatable = currentSpawner.repeatable;
                     currentSpawner.Spawn(gameState.NumMissilesSpawned + startAtMissiles, this, target);
+                    spawned = true;
                     break;
                 }
             }
         }
         gameState.MissilesVollySpawned();
+        // With no spawner picked, nothing calls SpawningFinished, so the next volley is scheduled here.
+        if (!spawned)
+            SpawningFinished();
     }
 
     internal void MissileSpawned(Missile missileScript)

@@ -49,6 +49,7 @@ public class Planes : MonoBehaviour
         {
             PlaneShopItem shopItem = planes[i];
             shopItem.available = false;
+            shopItem.Refresh();
         }
     }
 }

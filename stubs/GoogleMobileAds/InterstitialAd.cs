@@ -62,5 +62,13 @@ namespace GoogleMobileAds.Api
 				OnAdClosed(this, EventArgs.Empty);
 			}
 		}
+
+		/// <summary>
+		/// Releases the ad; it can't be shown afterwards.
+		/// </summary>
+		public void Destroy()
+		{
+			loaded = false;
+		}
 	}
 }
