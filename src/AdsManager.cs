@@ -76,14 +76,10 @@ public class AdsManager : MonoBehaviour
 	
 		void InitAdmobAd()
 		{
-				string appId = null;
-
-				appId = androidAdMobId;
-
-				if (appId == null)
+				if (androidAdMobId == null)
 						return;
 
-				interstitial = new InterstitialAd(appId);
+				interstitial = new InterstitialAd(androidAdMobId);
 
 				interstitial.OnAdFailedToLoad += OnAdmobAdFailedToLoad;
 				interstitial.OnAdClosed += OnAdmobAdClosed;
@@ -91,13 +87,8 @@ public class AdsManager : MonoBehaviour
 
 		void LoadAd()
 		{
-		
-				string unityAdId = null;
-
-				unityAdId = androidUnityAdUnitId;
-
-				if (unityAdId != null)
-						Advertisement.Initialize(unityAdId);
+				if (androidUnityAdUnitId != null)
+						Advertisement.Initialize(androidUnityAdUnitId);
 		}
 	
 		/// <summary>
@@ -115,11 +106,7 @@ public class AdsManager : MonoBehaviour
 				
 				var request = new AdRequest.Builder().Build();
 		
-				string appId = null;
-		
-				appId = androidAdMobId;
-		
-				interstitial = new InterstitialAd(appId);
+				interstitial = new InterstitialAd(androidAdMobId);
 				interstitial.OnAdFailedToLoad += OnAdmobAdFailedToLoad;
 				interstitial.OnAdClosed += OnAdmobAdClosed;
 		
