@@ -171,11 +171,10 @@ public class CloudsManager : MonoBehaviour {
 		quadrant.x = x;
 		quadrant.y = y;
 
-		GameObject cloud;
 		// Jitter around the cell centre; 0.2 * 80 gives up to ±16 units on each axis.
 		float s = spread * quadrantSize;
 
-		cloud = cloudPools[UnityEngine.Random.Range(0, cloudPools.Length)].Obtain();
+		GameObject cloud = cloudPools[UnityEngine.Random.Range(0, cloudPools.Length)].Obtain();
 		cloud.transform.position = new Vector3(x * quadrantSize + Random.Range(-s, s), 
 			y * quadrantSize + Random.Range(-s, s), 
 			cloud.transform.position.z);

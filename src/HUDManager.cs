@@ -109,9 +109,7 @@ public class HUDManager : MonoBehaviour {
 	private void AddIndicator(GameObject target, GameObject indicator)
 	{
 		Vector2 direction = target.transform.position - gameCamera.transform.position;
-		Vector2 indicatorPos;
-
-		indicatorPos = new Vector2 ();
+		Vector2 indicatorPos = new Vector2 ();
 		float indicatorRotation = 0f;
 
 		// When direction.y is 0 this is ±Infinity, which takes the side branch. The camera centre
@@ -140,11 +138,9 @@ public class HUDManager : MonoBehaviour {
 			indicatorPos.x = direction.x * indicatorPos.y / direction.y;
 		}
 
-		float z = 0f;
-
 		indicator.transform.rotation = Quaternion.Euler (new Vector3 (0f, 0f, indicatorRotation));
 		// Offset from the HUD camera, not the game camera, so indicators stay on screen.
-		indicator.transform.position = new Vector3 (hudCamera.transform.position.x + indicatorPos.x, hudCamera.transform.position.y + indicatorPos.y, hudCamera.transform.position.z + z);
+		indicator.transform.position = new Vector3 (hudCamera.transform.position.x + indicatorPos.x, hudCamera.transform.position.y + indicatorPos.y, hudCamera.transform.position.z);
 		indicator.SetActive (true);
 		indicators.Add (indicator);
 	}

@@ -25,7 +25,6 @@ public class MissileLineSpawner : MissileSpawner
         this.playerTransform = playerTransform;
 
         spawnedMissiles = 0;
-        spawnPoint = new Vector3();
         spawnAngle = SpawnUtils.RandomizePosition(out spawnPoint, playerTransform.position,
             manager.spawnDistance * paramsProvider.Params.missilesDistanceMultiplier,
             manager.spawnAngle);
