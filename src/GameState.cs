@@ -36,7 +36,7 @@ public class GameState : MonoBehaviour {
 	private SaltedInt starsCollected;
 	private SaltedInt additionalMissiles;
 	private SaltedInt additionalPowerUps;
-	private int _numMissilesSpawned;
+	private int numMissilesSpawned;
 	
 	private SaltedInt starsScoreMultiplier;
 	private SaltedInt timeScoreMultiplier;
@@ -73,7 +73,7 @@ public class GameState : MonoBehaviour {
 
 	public void Restart()
 	{
-		_numMissilesSpawned = 0;
+		numMissilesSpawned = 0;
 		numMissiles = 0;
 		CurrentTime = 0;
 		StarsCollected = 0;
@@ -85,7 +85,7 @@ public class GameState : MonoBehaviour {
 		// CurrentTime.
 		startTime = Time.time;
 
-		DispatchChangeEnvet ();
+		DispatchChangeEvent ();
 
 		// Started by name so StopCoroutine("CheckCurrentTime") can stop it. Each Restart without
 		// GameOver or EndGame adds another instance.
@@ -132,20 +132,20 @@ public class GameState : MonoBehaviour {
 	public void StarCollected()
 	{
 		StarsCollected++;
-		DispatchChangeEnvet ();
+		DispatchChangeEvent ();
 	}
 	
 	public void MissileSpawned()
 	{
 		numMissiles++;
 		activeMissiles++;
-		DispatchChangeEnvet ();
+		DispatchChangeEvent ();
 	}
 	
 	public void MissilesVollySpawned()
 	{
-		_numMissilesSpawned++;
-		DispatchChangeEnvet ();
+		numMissilesSpawned++;
+		DispatchChangeEvent ();
 	}
 	
 	public void MissileDestroyed()
@@ -159,8 +159,8 @@ public class GameState : MonoBehaviour {
 		// Example: 3 missiles * 10 * scoreMultiplier 1.5 gives 45, floored.
 		RecentBonusScore += Mathf.FloorToInt (numMissiles * (int)additionalMissilesScoreMultiplier * GameParamsProvider.instance.Params.scoreMultiplier);
 		
-		DispatchBonusChangeEnvet ();
-		DispatchChangeEnvet ();
+		DispatchBonusChangeEvent ();
+		DispatchChangeEvent ();
 	}
 	
 	public void AdditionalPowerUpCollected()
@@ -168,8 +168,8 @@ public class GameState : MonoBehaviour {
 		additionalPowerUps++;
 		RecentBonusScore += Mathf.FloorToInt ((int)additionalPowerUpsScoreMultiplier * GameParamsProvider.instance.Params.scoreMultiplier);
 		
-		DispatchBonusChangeEnvet ();
-		DispatchChangeEnvet ();
+		DispatchBonusChangeEvent ();
+		DispatchChangeEvent ();
 	}
 	
 	private IEnumerator CheckCurrentTime()
@@ -192,7 +192,7 @@ public class GameState : MonoBehaviour {
 		// Dispatches only when the second changes, about once per second.
 		if (CurrentTime != elapsedTime) {
 			CurrentTime = elapsedTime;
-			DispatchChangeEnvet ();
+			DispatchChangeEvent ();
 		}
 	}
 
@@ -207,7 +207,7 @@ public class GameState : MonoBehaviour {
 		}
 	}
 
-	private void DispatchChangeEnvet()
+	private void DispatchChangeEvent()
 	{
 		if (ChangedListeners == null) {
 			return;
@@ -216,7 +216,7 @@ public class GameState : MonoBehaviour {
 		ChangedListeners ();
 	}
 	
-	private void DispatchBonusChangeEnvet()
+	private void DispatchBonusChangeEvent()
 	{
 		if (BonusChangedListeners == null) {
 			return;
@@ -286,7 +286,7 @@ public class GameState : MonoBehaviour {
 
 	public int NumMissilesSpawned {
 		get {
-			return _numMissilesSpawned;
+			return numMissilesSpawned;
 		}
 	}
 
