@@ -110,13 +110,13 @@ public class PlayerTrail : MonoBehaviour
 		/// </summary>
 		private float GetPositionAdjustment(float tilt, float start, float end, float adjustmentStart, float adjustmentEnd)
 		{
-				float angleDelta = end - start;
+				float tiltDelta = end - start;
 				float adjustmentDelta = adjustmentEnd - adjustmentStart;
 		
-				float delta1 = 1 / angleDelta;
-				float delta2 = -delta1 * start;
+				float scale = 1 / tiltDelta;
+				float offset = -scale * start;
 		
-				return adjustmentDelta * (delta1 * tilt + delta2) + adjustmentStart;
+				return adjustmentDelta * (scale * tilt + offset) + adjustmentStart;
 		}
 	
 		public void Stop()
